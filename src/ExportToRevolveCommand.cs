@@ -22,8 +22,8 @@ namespace RevolvePlugin
     public override string EnglishName => "ExportToRevolveCommand";
 
     /// <summary>
-    /// Copies every object that has geometry into an in-memory File3dm, then opens the browser;
-    /// objects with null geometry are skipped.
+    /// Copies every object that has geometry into an in-memory File3dm and sends it to the Revolve
+    /// server, then opens the browser; objects with null geometry are skipped.
     /// </summary>
     protected override Result RunCommand(RhinoDoc doc, RunMode mode)
     {
@@ -37,11 +37,13 @@ namespace RevolvePlugin
         }
       }
 
-      // Any exception that escapes OpenUrl is logged and reported as a failed command instead of
-      // propagating to Rhino.
+      // Any exception that escapes the upload or OpenUrl is logged and reported as a failed command
+      // instead of propagating to Rhino. The upload waits off the calling thread, so it cannot
+      // deadlock on the UI thread.
       try
       {
-        OpenUrl("https://google.com");
+        var fileBytes = file3dm.ToByteArray();
+        System.Threading.Tasks.Task.Run(() => SendToRevovle("http://localhost:8000/upload/", fileBytes, "model.3dm")).GetAwaiter().GetResult();
         return Result.Success;
       }
       catch (Exception e)

@@ -1,11 +1,18 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Threading;
 using Eto.Forms;
 using RevolvePlugin;
 using Rhino;
+using Rhino.DocObjects;
+using Rhino.FileIO;
+using Rhino.Geometry;
 using Rhino.UI;
 using Xunit;
+using Environment = System.Environment;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -80,5 +87,53 @@ public class JobTests
     Assert.EndsWith("Sync with Revolve button clicked\nSync Revolve Command\n", output.ToString());
     Assert.True(RhinoApp.RunScript("SyncRevolveCommand", false));
     Assert.Equal(2, Count("Sync Revolve Command"));
+  }
+
+  [SkippableFact]
+  public void ExportButtonUploadsTheModelAndOpensTheBrowser()
+  {
+    try
+    {
+      doc.Objects.Add(new RhinoObject(new Rhino.Geometry.Point(new Point3d(1, 2, 3)), new ObjectAttributes()));
+      doc.Objects.Add(new RhinoObject(new LineCurve(Point3d.Origin, new Point3d(1, 1, 1)), new ObjectAttributes()));
+    }
+    catch (DllNotFoundException e)
+    {
+      throw new SkipException("Rhino3dm's native library cannot load on this machine: " + e.Message.Split('\n')[1]);
+    }
+    var browser = Path.Combine(home, "xdg-open");
+    File.WriteAllText(browser, "#!/bin/sh\necho \"$1\" > \"$0.url\"\n");
+    File.SetUnixFileMode(browser, UnixFileMode.UserRead | UnixFileMode.UserExecute);
+    Environment.SetEnvironmentVariable("PATH", home + ":" + Environment.GetEnvironmentVariable("PATH"));
+    Load();
+    RhinoApp.RunScript("RevolvePluginCommand", false);
+
+    Assert.False(RhinoApp.RunScript("ExportToRevolveCommand", false));
+    Assert.Contains("(localhost:8000)", output.ToString());
+
+    var root = AppContext.BaseDirectory;
+    while (!File.Exists(Path.Combine(root, "RevolvePlugin.slnx")))
+      root = Path.GetDirectoryName(root);
+    var uploads = Path.Combine(home, "uploads");
+    using var server = Process.Start("dotnet", new[] { "run", "--project", Path.Combine(root, "stubs", "RevolveServer"), "--", uploads });
+    try
+    {
+      using var client = new HttpClient();
+      for (var i = 0; ; i++)
+        try { client.GetAsync("http://localhost:8000/").Wait(); break; }
+        catch when (i < 240) { Thread.Sleep(500); }
+      output.GetStringBuilder().Clear();
+      Click("Export to Revolve");
+      var saved = Assert.Single(Directory.GetFiles(uploads, "*.3dm"));
+      Assert.Equal($"Export to Revolve button clicked\n{{\"name\":\"model.3dm\",\"bytes\":{new FileInfo(saved).Length}}}\n", output.ToString());
+      Assert.Equal(doc.Objects.Count, File3dm.Read(saved).Objects.Count);
+      for (var i = 0; i < 100 && !File.Exists(browser + ".url"); i++)
+        Thread.Sleep(100);
+      Assert.Equal("https://google.com\n", File.ReadAllText(browser + ".url"));
+    }
+    finally
+    {
+      server.Kill(true);
+    }
   }
 }
