@@ -96,6 +96,7 @@ public class JobTests
     {
       doc.Objects.Add(new RhinoObject(new Rhino.Geometry.Point(new Point3d(1, 2, 3)), new ObjectAttributes()));
       doc.Objects.Add(new RhinoObject(new LineCurve(Point3d.Origin, new Point3d(1, 1, 1)), new ObjectAttributes()));
+      doc.Objects.Add(new RhinoObject(null, new ObjectAttributes()));
     }
     catch (DllNotFoundException e)
     {
@@ -126,10 +127,15 @@ public class JobTests
       Click("Export to Revolve");
       var saved = Assert.Single(Directory.GetFiles(uploads, "*.3dm"));
       Assert.Equal($"Export to Revolve button clicked\n{{\"name\":\"model.3dm\",\"bytes\":{new FileInfo(saved).Length}}}\n", output.ToString());
-      Assert.Equal(doc.Objects.Count, File3dm.Read(saved).Objects.Count);
+      Assert.Equal(2, File3dm.Read(saved).Objects.Count);
       for (var i = 0; i < 100 && !File.Exists(browser + ".url"); i++)
         Thread.Sleep(100);
       Assert.Equal("https://google.com\n", File.ReadAllText(browser + ".url"));
+
+      var path = Environment.GetEnvironmentVariable("PATH");
+      Environment.SetEnvironmentVariable("PATH", home + "/no-browser");
+      Assert.False(RhinoApp.RunScript("ExportToRevolveCommand", false));
+      Environment.SetEnvironmentVariable("PATH", path);
     }
     finally
     {
