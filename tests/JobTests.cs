@@ -103,7 +103,7 @@ public class JobTests
       throw new SkipException("Rhino3dm's native library cannot load on this machine: " + e.Message.Split('\n')[1]);
     }
     var browser = Path.Combine(home, "xdg-open");
-    File.WriteAllText(browser, "#!/bin/sh\necho \"$1\" > \"$0.url\"\n");
+    File.WriteAllText(browser, "#!/bin/sh\necho \"$1\" > \"$0.tmp\" && mv \"$0.tmp\" \"$0.url\"\n");
     File.SetUnixFileMode(browser, UnixFileMode.UserRead | UnixFileMode.UserExecute);
     Environment.SetEnvironmentVariable("PATH", home + ":" + Environment.GetEnvironmentVariable("PATH"));
     Load();

@@ -54,8 +54,8 @@ namespace Rhino
       foreach (var type in assembly.GetExportedTypes().Where(t => !t.IsAbstract && t.IsSubclassOf(typeof(Command))))
         Command.Loaded.Add((Command)Activator.CreateInstance(type));
       var error = "";
-      if (plugIn.LoadTime == PlugInLoadTime.AtStartup && plugIn.Load(ref error) != LoadReturnCode.Success)
-        WriteLine(error);
+      if (plugIn.LoadTime == PlugInLoadTime.AtStartup)
+        plugIn.Load(ref error);
       return plugIn;
     }
   }
@@ -122,7 +122,7 @@ namespace Rhino.PlugIns
 {
   public enum PlugInLoadTime { WhenNeeded, AtStartup }
 
-  public enum LoadReturnCode { Success, ErrorNoDialog }
+  public enum LoadReturnCode { Success }
 
   public abstract class PlugIn
   {
