@@ -32,8 +32,7 @@ public class JobTests
 
   static void Load() => RhinoApp.LoadPlugIn(typeof(RevolvePluginPlugin).Assembly);
 
-  static void Click(string text) =>
-    Panels.OpenPanels.SelectMany(p => p.Children).OfType<Button>().Single(b => b.Text == text).PerformClick();
+  static void Click(string text) => Panels.FindButton(text).PerformClick();
 
   int Count(string line) => output.ToString().Split('\n').Count(l => l == line);
 

@@ -3,7 +3,6 @@
 // any other line runs as a command. Idle is raised after loading and after each line.
 using System;
 using System.Linq;
-using Eto.Forms;
 using Rhino;
 using Rhino.DocObjects;
 using Rhino.FileIO;
@@ -17,7 +16,7 @@ RhinoApp.LoadPlugIn(typeof(RevolvePlugin.RevolvePluginPlugin).Assembly);
 RhinoApp.RaiseIdle();
 for (string line; (line = Console.ReadLine()) != null; RhinoApp.RaiseIdle())
 {
-  var button = Panels.OpenPanels.SelectMany(p => p.Children).OfType<Button>().FirstOrDefault(b => b.Text == line);
+  var button = Panels.FindButton(line);
   if (button != null)
     button.PerformClick();
   else

@@ -21,6 +21,10 @@ namespace Rhino.UI
 
     public static IEnumerable<Panel> OpenPanels => s_open.Values;
 
+    /// <summary>The button with this text on an open panel, or null.</summary>
+    public static Button FindButton(string text) =>
+      OpenPanels.SelectMany(p => p.Children).OfType<Button>().FirstOrDefault(b => b.Text == text);
+
     public static void RegisterPanel(PlugIn plugIn, Type panelType, string caption, Eto.Drawing.Icon icon, PanelType type) =>
       s_registered[panelType.GUID] = (panelType, caption);
 
