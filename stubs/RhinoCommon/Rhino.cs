@@ -45,8 +45,10 @@ namespace Rhino
     /// Loads a plug-in as the host does, into a fresh session: its PlugIn subclass, then each public command,
     /// then OnLoad where the plug-in loads at startup.
     /// </summary>
-    public static PlugIn LoadPlugIn(Assembly assembly)
+    public static void LoadPlugIn(Assembly assembly)
     {
+      if (Eto.Platform.Instance == null)
+        Eto.Platform.Initialize(new UI.StandInPlatform());
       Idle = null;
       Command.Loaded.Clear();
       UI.Panels.Reset();
@@ -56,7 +58,6 @@ namespace Rhino
       var error = "";
       if (plugIn.LoadTime == PlugInLoadTime.AtStartup)
         plugIn.Load(ref error);
-      return plugIn;
     }
   }
 

@@ -44,8 +44,6 @@ namespace Rhino.UI
 
     internal static void Reset()
     {
-      if (Eto.Platform.Instance == null)
-        Eto.Platform.Initialize(new StandInPlatform());
       s_registered.Clear();
       s_open.Clear();
     }
