@@ -27,7 +27,7 @@ namespace RevolvePlugin
     /// </summary>
     protected override Result RunCommand(RhinoDoc doc, RunMode mode)
     {
-      var file3dm = new Rhino.FileIO.File3dm();
+      using var file3dm = new Rhino.FileIO.File3dm();
       foreach (var obj in doc.Objects)
       {
         var geometry = obj.Geometry;
@@ -68,8 +68,6 @@ namespace RevolvePlugin
       {
         if (System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(System.Runtime.InteropServices.OSPlatform.Windows))
         {
-          // Escapes ampersands so a query string survives the Windows shell fallback.
-          url = url.Replace("&", "^&");
           var psi = new System.Diagnostics.ProcessStartInfo(url)
           {
             UseShellExecute = true
