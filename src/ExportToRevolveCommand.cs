@@ -43,7 +43,7 @@ namespace RevolvePlugin
       try
       {
         var fileBytes = file3dm.ToByteArray();
-        System.Threading.Tasks.Task.Run(() => SendToRevovle("http://localhost:8000/upload/", fileBytes, "model.3dm")).GetAwaiter().GetResult();
+        System.Threading.Tasks.Task.Run(() => SendToRevolve("http://localhost:8000/upload/", fileBytes, "model.3dm")).GetAwaiter().GetResult();
         return Result.Success;
       }
       catch (Exception e)
@@ -114,7 +114,7 @@ namespace RevolvePlugin
     /// <summary>
     /// The url argument is not used; the upload always targets the fixed local address.
     /// </summary>
-    private async System.Threading.Tasks.Task SendToRevovle(string url, byte[] fileBytes, string fileName)
+    private async System.Threading.Tasks.Task SendToRevolve(string url, byte[] fileBytes, string fileName)
     {
       await Upload3DMFile("http://localhost:8000/upload/", fileBytes, fileName);
       OpenUrl("https://google.com");
