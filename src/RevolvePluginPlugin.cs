@@ -9,7 +9,7 @@ namespace RevolvePlugin
 {
   public class RevolvePluginPlugin : PlugIn
   {
-    private string registryFilePath
+    private string firstRunFilePath
     {
       get
       {
@@ -72,12 +72,12 @@ namespace RevolvePlugin
 
     private bool IsFirstRun()
     {
-      return !File.Exists(registryFilePath);
+      return !File.Exists(firstRunFilePath);
     }
 
     private void MarkAsRun()
     {
-      File.Create(registryFilePath).Dispose();
+      File.Create(firstRunFilePath).Dispose();
       // Opening is deferred to idle because the UI may not be ready while the plug-in loads at
       // startup.
       RhinoApp.Idle += OnIdle;
